@@ -1,0 +1,118 @@
+using AutoMapper;
+using BLL.EServices;
+using BLL.EServices._IAppServices.Base;
+using BLL.EServices.AppServices.Base;
+using BLL.EServices.AppServices.Base.WF;
+using BLL.EServices.MessageTemplates;
+using BLL.EServices.SendMail.QueueJob;
+using BLL.Workflow._IAppServices;
+using BLL.Workflow._IAppServices.AdministrativeRequests;
+using BLL.Workflow.AppServices.Base;
+using BLL.Workflow.AppServices.Common;
+using DAL.BasicData.Repositories;
+using DAL.BasicData.Repositories._BasicDataManagementReqRepository;
+using DAL.Workflow;
+using DAL.Workflow.Entities;
+using DAL.Workflow.Entities._AdministrativeRequestEntities;
+using DAL.Workflow.Entities.wfRequest;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Data.SqlClient;
+using Microsoft.EntityFrameworkCore;
+using Models.Workflow;
+using Models.Workflow.AdministrativeRequests;
+using Models.Workflow.AdministrativeRequests.Dto;
+using Models.Workflow.AdministrativeRequests.Dto.PhoneNumber;
+using Newtonsoft.Json;
+using DALTATO.Dapper.OfflineMysql;
+using DALTATO.DotNetCore.Logging;
+using DALTATO.ExtensionMethods.Paging;
+using DALTATO.SharedKernel.Global;
+using DALTATO.SharedKernel.Global.Languages;
+using DALTATO.SharedKernel.Http;
+using DALTATO.SharedKernel.SharedEnums;
+using DALTATO.SharedKernel.SharedEnums.Workflow;
+using DALTATO.SharedKernel.SharedEnums.Workflow.AdministrativeRequests;
+using DALTATO.SharedKernel.SysEnums;
+using DALTATO.SharedKernel.SysEnums._BasicData._EnvaironmentEnums;
+using DALTATO.SharedKernel.SysEnums.Workflow;
+using DALTATO.SharedKernel.SysEnums.Workflow.AdministrativeRequests;
+using System;
+using System.Threading.Tasks;
+using static System.Net.Mime.MediaTypeNames;
+using Text = DALTATO.SharedKernel.Global.Collections.Text;
+using wfStep = DAL.Workflow.Entities.wfRequest.wfStep;
+
+namespace BLL.Workflow.AppServices.AdministrativeRequests
+{
+    /// <summary>
+    /// Overtime request queries. Each list is fetched through a stored procedure, then trimmed to
+    /// what the current user may see.
+    /// </summary>
+    public class OverTimeRequestAppService : WFCommonRequestFunctions,
+                                             IOverTimeRequestAppService, ILogData, ISendMailData
+    {
+        #region Queries
+        public async Task<PagingResult<OverTimeRequestGridDto>>
+                                      GetFilteredList(RequestSearchDto search)
+        {
+            // Runs before the paging parameters are built so the inner filter's changes reach the
+            // stored procedure.
+            ApplyInnerFilter(ref search, timeSheetSearch: false);
+
+            PagingResult<OverTimeRequestGridDto> pagingResult =
+                await myConnectionDapper.GetPagedAsync<OverTimeRequestGridDto>(
+                        "OverTimeRequest_GetFilteredList_Search",
+                        search.ToGetPagingParamsDapper("", out byte displayUserName)
+                        );
+            // The visibility pass filters rows after the page is fetched, so a page can hold fewer
+            // items than requested; system calls skip it and see every row.
+            if (search.IsSystemCall == false)
+                ApplyUserSystemVisibility(pagingResult.DataItems,
+searchRequestStatusId: search.RequestStatus,
+DisplayRequestOwnerNameThirdLvlEmp: null,
+onlyForCreateMatach: this.RequestTypeCode,
+IgnoreWFStepSameUserCheck: displayUserName == (byte)GridRequestUser.WFUser,
+IgnoreIsForEmployeeCheckForMainReq: false);
+
+            return pagingResult;
+        }
+
+        public async Task<PagingResult<OverTimeRequestTimeSheetGridDto>>
+                                     GetFilteredListToLinkWithWeekForms(long weekFormId)
+        {
+            RequestSearchDto search = new RequestSearchDto();
+
+            // The timesheet variant of the inner filter runs on a fresh search object; the week
+            // form and approval settings below are set after it.
+            ApplyInnerFilter(ref search, timeSheetSearch: true);
+
+            search.WeekFormId = weekFormId;
+
+            // Only approved requests may be linked to a timesheet week form.
+            search.IsApprovedUnitVariable = 1;
+
+            // Oldest requests come first so the week form lists them in date order.
+            search.SortDirection = "ASC";
+
+            PagingResult<OverTimeRequestTimeSheetGridDto> pagingResult =
+                await myConnectionDapper.GetPagedAsync<OverTimeRequestTimeSheetGridDto>(
+                        "OverTimeRequestTimeSheet_GetFilteredList_Get",
+                        search.ToGetPagingParamsDapper("", out byte displayUserName)
+                        );
+
+            // Only a WF grid user is limited to completed requests here; any other grid user
+            // passes no status, so the visibility rules apply across all statuses.
+            if (search.IsSystemCall == false)
+                ApplyUserSystemVisibility(pagingResult.DataItems,
+                                searchRequestStatusId:
+                                gridUser == (byte)GridRequestUser.WFUser ?
+                                (byte?)RequestStatus.Completed : null,
+                                DisplayRequestOwnerNameThirdLvlEmp: null,
+                                onlyForCreateMatach: this.RequestTypeCode,
+                                IgnoreWFStepSameUserCheck: displayUserName == (byte)GridRequestUser.WFUser,
+                                IgnoreIsForEmployeeCheckForMainReq: false);
+            return pagingResult;
+        }
+        #endregion
+    }
+}
