@@ -8,8 +8,6 @@ using DAL.Workflow.ApplicationContext;
 
 namespace Migrations.Workflow.Migrations
 {
-    [DbContext(typeof(WorkflowContext))]
-    [Migration("20230731122602_updateJobOfferRequest")]
     public partial class updateJobOfferRequest : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)

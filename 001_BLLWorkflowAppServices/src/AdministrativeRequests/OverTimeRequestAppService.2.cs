@@ -3,18 +3,12 @@ using DAL.Workflow;
 using DAL.Workflow.Functions.AdministrativeRequests;
 using Models.Workflow.AdministrativeRequests;
 using Models.Workflow.AdministrativeRequests.Dto;
-using Models.Workflow.EmployeePersonalInfoes.Dto;
-using Models.Workflow.WFCommon;
 using System;
 using System.Data;
 using System.Threading.Tasks;
 using BLL.Workflow._IAppServices.AdministrativeRequests;
 using DAL.Workflow.Functions;
-using DAL.Workflow.Persistance;
-using Hangfire.Annotations;
-using SST.ExtensionMethods.Paging;
-using SST.Tafqit;
-using BLL.Workflow.SharedConext;
+using DALTATO.ExtensionMethods.Paging;
 
 
 namespace BLL.Workflow.AppServices.AdministrativeRequests

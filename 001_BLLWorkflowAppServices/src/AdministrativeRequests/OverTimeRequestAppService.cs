@@ -1,46 +1,22 @@
 using AutoMapper;
 using BLL.EServices;
-using BLL.EServices._IAppServices.Base;
 using BLL.EServices.AppServices.Base;
 using BLL.EServices.AppServices.Base.WF;
-using BLL.EServices.MessageTemplates;
 using BLL.EServices.SendMail.QueueJob;
 using BLL.Workflow._IAppServices;
 using BLL.Workflow._IAppServices.AdministrativeRequests;
-using BLL.Workflow.AppServices.Base;
-using BLL.Workflow.AppServices.Common;
-using DAL.BasicData.Repositories;
-using DAL.BasicData.Repositories._BasicDataManagementReqRepository;
 using DAL.Workflow;
 using DAL.Workflow.Entities;
-using DAL.Workflow.Entities._AdministrativeRequestEntities;
-using DAL.Workflow.Entities.wfRequest;
-using Microsoft.AspNetCore.Http;
-using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Models.Workflow;
 using Models.Workflow.AdministrativeRequests;
 using Models.Workflow.AdministrativeRequests.Dto;
-using Models.Workflow.AdministrativeRequests.Dto.PhoneNumber;
-using Newtonsoft.Json;
 using DALTATO.Dapper.OfflineMysql;
-using DALTATO.DotNetCore.Logging;
 using DALTATO.ExtensionMethods.Paging;
-using DALTATO.SharedKernel.Global;
-using DALTATO.SharedKernel.Global.Languages;
-using DALTATO.SharedKernel.Http;
-using DALTATO.SharedKernel.SharedEnums;
-using DALTATO.SharedKernel.SharedEnums.Workflow;
-using DALTATO.SharedKernel.SharedEnums.Workflow.AdministrativeRequests;
-using DALTATO.SharedKernel.SysEnums;
-using DALTATO.SharedKernel.SysEnums._BasicData._EnvaironmentEnums;
-using DALTATO.SharedKernel.SysEnums.Workflow;
-using DALTATO.SharedKernel.SysEnums.Workflow.AdministrativeRequests;
+using SharedKernel.Workflow;
 using System;
 using System.Threading.Tasks;
 using static System.Net.Mime.MediaTypeNames;
-using Text = DALTATO.SharedKernel.Global.Collections.Text;
-using wfStep = DAL.Workflow.Entities.wfRequest.wfStep;
 
 namespace BLL.Workflow.AppServices.AdministrativeRequests
 {
@@ -48,9 +24,14 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
     /// Overtime request queries. Each list is fetched through a stored procedure, then trimmed to
     /// what the current user may see.
     /// </summary>
-    public class OverTimeRequestAppService : WFCommonRequestFunctions,
+    public partial class OverTimeRequestAppService : WFCommonRequestFunctions,
                                              IOverTimeRequestAppService, ILogData, ISendMailData
     {
+        public OverTimeRequestAppService(IUnitOfWork unitOfWork, MyConnectionDapper myConnectionDapper)
+            : base(unitOfWork, myConnectionDapper, TypeOfWfRequest.OverTimeRequest)
+        {
+        }
+
         #region Queries
         public async Task<PagingResult<OverTimeRequestGridDto>>
                                       GetFilteredList(RequestSearchDto search)

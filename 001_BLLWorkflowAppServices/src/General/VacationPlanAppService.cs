@@ -4,8 +4,6 @@ using DAL.Workflow.Entities.General;
 using DAL.Workflow.Models;
 using AutoMapper;
 using Models.Workflow.General;
-using SST.Exceptions;
-using SST.ExtensionMethods;
 using System.Collections.Generic;
 
 namespace BLL.Workflow.AppServices.General
