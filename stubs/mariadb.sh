@@ -3,7 +3,7 @@
 # recreates the workflow and payroll databases, their user on 127.0.0.1, and their tables.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-if ! command -v mariadbd >/dev/null; then
+if [ ! -x /etc/init.d/mariadb ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y mariadb-server
 fi
