@@ -1,5 +1,5 @@
 -- The workflow database in MariaDB's dialect (the stand-in for SQL Server): the tables the jobs read,
--- the overtime grid view and its two procedures, and JOB_OFFER_REQUEST as the migrations before
+-- the overtime grid view and its procedures, and JOB_OFFER_REQUEST as the migrations before
 -- updateJobOfferRequest left it. A procedure's parameters hide columns of the same name, so every
 -- column in them is qualified.
 CREATE TABLE Employees (
@@ -115,8 +115,9 @@ INNER JOIN Employees e ON e.EmployeeCode = m.EmployeeCode;
 
 DELIMITER //
 -- One page of overtime requests: a NULL parameter does not filter; SortDirection 'ASC' sorts by
--- overtime date oldest first, anything else newest first.
-CREATE PROCEDURE OverTimeRequest_GetFilteredList_Search(IN RequestTypeCode INT, IN EmployeeCode INT,
+-- overtime date oldest first, anything else newest first. FreeForWeekForm also takes the requests
+-- linked to no week form.
+CREATE PROCEDURE OverTimeRequest_GetPage(IN FreeForWeekForm BOOLEAN, IN RequestTypeCode INT, IN EmployeeCode INT,
     IN RequestStatus TINYINT UNSIGNED, IN WeekFormId BIGINT, IN IsApprovedUnitVariable INT,
     IN SortDirection VARCHAR(4), IN PageNumber INT, IN PageSize INT)
 BEGIN
@@ -125,27 +126,24 @@ BEGIN
     WHERE g.RequestTypeCode = RequestTypeCode
       AND (EmployeeCode IS NULL OR g.EmployeeCode = EmployeeCode)
       AND (RequestStatus IS NULL OR g.RequestStatusId = RequestStatus)
-      AND (WeekFormId IS NULL OR g.WeekFormId = WeekFormId)
+      AND (WeekFormId IS NULL OR g.WeekFormId = WeekFormId OR FreeForWeekForm AND g.WeekFormId IS NULL)
       AND (IsApprovedUnitVariable IS NULL OR g.IsApprovedUnitVariable = IsApprovedUnitVariable)
     ORDER BY CASE WHEN SortDirection = 'ASC' THEN g.OverTimeDate END, g.OverTimeDate DESC, g.MasterRequestCode
     LIMIT Skipped, PageSize;
 END//
 
--- The same page for a timesheet week form: requests linked to no week form or to this one.
+CREATE PROCEDURE OverTimeRequest_GetFilteredList_Search(IN RequestTypeCode INT, IN EmployeeCode INT,
+    IN RequestStatus TINYINT UNSIGNED, IN WeekFormId BIGINT, IN IsApprovedUnitVariable INT,
+    IN SortDirection VARCHAR(4), IN PageNumber INT, IN PageSize INT)
+CALL OverTimeRequest_GetPage(FALSE, RequestTypeCode, EmployeeCode, RequestStatus, WeekFormId,
+    IsApprovedUnitVariable, SortDirection, PageNumber, PageSize)//
+
+-- For a timesheet week form: the requests linked to it or free to be linked.
 CREATE PROCEDURE OverTimeRequestTimeSheet_GetFilteredList_Get(IN RequestTypeCode INT, IN EmployeeCode INT,
     IN RequestStatus TINYINT UNSIGNED, IN WeekFormId BIGINT, IN IsApprovedUnitVariable INT,
     IN SortDirection VARCHAR(4), IN PageNumber INT, IN PageSize INT)
-BEGIN
-    DECLARE Skipped INT DEFAULT (PageNumber - 1) * PageSize;
-    SELECT g.* FROM WF_OverTimeRequestsGrid g
-    WHERE g.RequestTypeCode = RequestTypeCode
-      AND (EmployeeCode IS NULL OR g.EmployeeCode = EmployeeCode)
-      AND (RequestStatus IS NULL OR g.RequestStatusId = RequestStatus)
-      AND (g.WeekFormId IS NULL OR g.WeekFormId = WeekFormId)
-      AND (IsApprovedUnitVariable IS NULL OR g.IsApprovedUnitVariable = IsApprovedUnitVariable)
-    ORDER BY CASE WHEN SortDirection = 'ASC' THEN g.OverTimeDate END, g.OverTimeDate DESC, g.MasterRequestCode
-    LIMIT Skipped, PageSize;
-END//
+CALL OverTimeRequest_GetPage(TRUE, RequestTypeCode, EmployeeCode, RequestStatus, WeekFormId,
+    IsApprovedUnitVariable, SortDirection, PageNumber, PageSize)//
 DELIMITER ;
 
 -- Sample rows that the example reads: two employees of section 10, their December 2026 plans, an

@@ -14,26 +14,18 @@ namespace DAL.Workflow.Functions.AdministrativeRequests
         {
             var sql = new StringBuilder(" select g.* from WF_OverTimeRequestsGrid g where 1 = 1 ");
             var param = new DynamicParameters();
-            if (filter.EmployeeCode.HasValue)
+            void And(string condition, string name, object value)
             {
-                sql.Append(" and g.EmployeeCode = @EmployeeCode ");
-                param.Add("EmployeeCode", filter.EmployeeCode);
+                if (value == null)
+                    return;
+                sql.Append(" and ").Append(condition).Append(" @").Append(name).Append(' ');
+                param.Add(name, value);
             }
-            if (filter.RequestStatusId.HasValue)
-            {
-                sql.Append(" and g.RequestStatusId = @RequestStatusId ");
-                param.Add("RequestStatusId", filter.RequestStatusId);
-            }
-            if (filter.FromDate.HasValue)
-            {
-                sql.Append(" and g.OverTimeDate >= @FromDate ");
-                param.Add("FromDate", filter.FromDate);
-            }
-            if (filter.ToDate.HasValue)
-            {
-                sql.Append(" and g.OverTimeDate <= @ToDate ");
-                param.Add("ToDate", filter.ToDate);
-            }
+
+            And("g.EmployeeCode =", "EmployeeCode", filter.EmployeeCode);
+            And("g.RequestStatusId =", "RequestStatusId", filter.RequestStatusId);
+            And("g.OverTimeDate >=", "FromDate", filter.FromDate);
+            And("g.OverTimeDate <=", "ToDate", filter.ToDate);
             sql.Append(" order by g.OverTimeDate desc, g.MasterRequestCode desc ");
             return (sql.ToString(), param);
         }
