@@ -47,7 +47,7 @@ namespace System.Data.SqlClient
 
         /// <summary>
         /// Takes T-SQL and keeps MariaDB's form of it: [name] becomes name, dbo. is dropped,
-        /// isnull( becomes ifnull(, delete X becomes delete from X and GETDATE() becomes NOW().
+        /// isnull( becomes ifnull(, delete X becomes delete from X and GETDATE() becomes NOW(6).
         /// </summary>
         public override string CommandText
         {
@@ -58,7 +58,7 @@ namespace System.Data.SqlClient
                 sql = Regex.Replace(sql, @"\bdbo\.", "", RegexOptions.IgnoreCase);
                 sql = Regex.Replace(sql, @"\bisnull\(", "ifnull(", RegexOptions.IgnoreCase);
                 sql = Regex.Replace(sql, @"\bdelete\s+(?!from\b)", "delete from ", RegexOptions.IgnoreCase);
-                _inner.CommandText = Regex.Replace(sql, @"\bgetdate\(\)", "NOW()", RegexOptions.IgnoreCase);
+                _inner.CommandText = Regex.Replace(sql, @"\bgetdate\(\)", "NOW(6)", RegexOptions.IgnoreCase);
             }
         }
 

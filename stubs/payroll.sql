@@ -90,5 +90,5 @@ CREATE TABLE BudgetHistory (
     SectionCode INT,
     PositionCode INT,
     Budget INT,
-    MDT DATETIME
+    MDT DATETIME(6)
 );

@@ -67,6 +67,26 @@ namespace Workflow.Tests
             Assert.Equal(new[] { "2:3" }, Db.Query<string>(Payroll, "select concat(PositionCode, ':', Budget) from BudgetAll"));
         }
 
+        [Fact]
+        public void BudgetCancels_RestoreTheLatestHistoryAndUseItOnce()
+        {
+            BudgetRequest();
+            Request(12, TypeOfWfRequest.BudgetRequest);
+            Db.Exec(Workflow, "insert into WF_ManpowerBudgetRequest values (12, 2026, 1, 20);"
+                + " insert into WF_ManpowerBudgetRequestDetails (MasterRequestCode, PositionCode, Budget) values (12, 2, 9)");
+            Request(13, TypeOfWfRequest.BudgetRequest, cancels: "12");
+            Request(11, TypeOfWfRequest.BudgetRequest, cancels: "10");
+            Db.Exec(Payroll, "insert into BudgetAll values (2026, 1, 20, 2, 3, null)");
+            Sync(10, TypeOfWfRequest.BudgetRequest);
+            Sync(12, TypeOfWfRequest.BudgetRequest);
+
+            Sync(13, TypeOfWfRequest.BudgetRequest, mainType: 1);
+            Assert.Equal(8, Db.Query<int>(Payroll, "select Budget from BudgetAll where PositionCode = 2").Single());
+
+            Sync(11, TypeOfWfRequest.BudgetRequest, mainType: 1);
+            Assert.Equal(new[] { "2:3" }, Db.Query<string>(Payroll, "select concat(PositionCode, ':', Budget) from BudgetAll"));
+        }
+
         private static void BackToWorkRequest()
         {
             Request(20, TypeOfWfRequest.BackToWorkRequest);
@@ -89,12 +109,12 @@ namespace Workflow.Tests
         }
 
         [Fact]
-        public void BackToWork_WhoseLogInsertFails_LeavesTheEmployeeAsItWas()
+        public void BackToWork_WhoseLogInsertFails_ReportsTheErrorAndLeavesTheEmployeeAsItWas()
         {
             BackToWorkRequest();
             Db.Exec(Payroll, "insert into ChangeHRStatus (EmployeeCode, EffectDate) values (1001, '2026-11-01')");
 
-            Sync(20, TypeOfWfRequest.BackToWorkRequest);
+            Assert.ThrowsAny<Exception>(() => Sync(20, TypeOfWfRequest.BackToWorkRequest));
 
             Assert.Equal(2, Db.Query<int>(Payroll, "select HRStatusCode from Employees").Single());
             Assert.Equal(1, Db.Query<int>(Payroll, "select TempResignationDateUse from EmployeesExtend").Single());
@@ -134,9 +154,9 @@ namespace Workflow.Tests
 
             Sync(40, TypeOfWfRequest.AssignmentRequest);
 
-            Assert.Equal("42,1001,3,2026-01-01 00:00:00,2026-06-30 00:00:00,Site lead,WEB Request,2500.500,20,7,9",
+            Assert.Equal("42,1001,3,2026-01-01 00:00:00,2026-06-30 00:00:00,Site lead,WEB Request,2026-10-06 00:00:00,1,2500.500,20,7,9",
                 Db.Query<string>(Payroll, "select concat_ws(',', Serial, EmployeeCode, SubContractCode, SubContractDate, SubContractExpireDate,"
-                    + " AssignmentTitle, RecordAddBy, Amount, SectionCode, CostCenter, SubContractPositionCode) from EmployeesSubContracts where Serial > 41").Single());
+                    + " AssignmentTitle, RecordAddBy, RecordAddDate, MDT is not null, Amount, SectionCode, CostCenter, SubContractPositionCode) from EmployeesSubContracts where Serial > 41").Single());
             Assert.True(IsSynced(40));
         }
 

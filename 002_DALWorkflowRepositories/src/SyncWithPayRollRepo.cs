@@ -79,7 +79,7 @@ namespace DAL.Workflow.Repositories
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
@@ -89,7 +89,7 @@ namespace DAL.Workflow.Repositories
             StringBuilder sql = new StringBuilder();
             sql.AppendLine(" SELECT WF_AssignmentRequests.MasterRequestCode,EmployeeCode,WF_AssignmentRequests.Notes,ContractStartDate ");
             sql.AppendLine(" ,ContractEndDate,SubContractCode,CurrencyCode,SalaryPayWayCode,BandCode,Amount,SectionCode,CostCenter ");
-            sql.AppendLine(" ,ProjectCode,PositionCode ");
+            sql.AppendLine(" ,ProjectCode,PositionCode,WF_MasterRequests.CreationDate,GETDATE() MDT ");
                 sql.AppendLine(" FROM dbo.WF_MasterRequests  ");
                 sql.AppendLine("  inner join WF_AssignmentRequests on WF_AssignmentRequests.MasterRequestCode=WF_MasterRequests.MasterRequestCode ");
                 sql.AppendLine("  where  DepartmentApproval=1  and WF_MasterRequests.IsSynced=0 and  (Canceled is null or Canceled=0)");
@@ -144,7 +144,7 @@ namespace DAL.Workflow.Repositories
             StringBuilder sql = new StringBuilder();
             sql.AppendLine(" SELECT WF_AssignmentRequests.MasterRequestCode,EmployeeCode,WF_AssignmentRequests.Notes,ContractStartDate ");
             sql.AppendLine(" ,ContractEndDate,SubContractCode,CurrencyCode,SalaryPayWayCode,BandCode,Amount,SectionCode,CostCenter ");
-            sql.AppendLine(" ,ProjectCode,PositionCode ");
+            sql.AppendLine(" ,ProjectCode,PositionCode,WF_MasterRequests.CreationDate,GETDATE() MDT ");
             sql.AppendLine(" FROM dbo.WF_MasterRequests  ");
             sql.AppendLine("  inner join WF_AssignmentRequests on WF_AssignmentRequests.MasterRequestCode=WF_MasterRequests.MasterRequestCode ");
             sql.AppendLine("  where  DepartmentApproval=1  and WF_MasterRequests.IsSynced=0 and  (Canceled is null or Canceled=0)");
@@ -469,9 +469,9 @@ namespace DAL.Workflow.Repositories
                 }
                 else
                 {
-                    // The budget is read as an int from the first history row the query returns.
-                    // It is written back as the current figure.
-                    var BudgetHistory = DapperDataLayer.Query<int>(payrollConnectionString, "Select Budget from [BudgetHistory]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode", parameters).FirstOrDefault();
+                    // The budget is read as an int from the latest history row, written back as the
+                    // current figure, and that history row is then removed.
+                    var BudgetHistory = DapperDataLayer.Query<int>(payrollConnectionString, "Select Budget from [BudgetHistory]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode order by [MDT] desc", parameters).FirstOrDefault();
                     // Budget is added here because the delete branch takes no Budget parameter.
                     parameters.Add("Budget", BudgetHistory);
                     StringBuilder sqlInsert = new StringBuilder();
@@ -480,6 +480,7 @@ namespace DAL.Workflow.Repositories
                     sqlInsert = sqlInsert.AppendLine(" ,[MDT]= GETDATE()");
                     sqlInsert = sqlInsert.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode ");
                     ExecuteOnPayroll(payrollConnectionString, sqlInsert.ToString(), parameters);
+                    ExecuteOnPayroll(payrollConnectionString, " delete [dbo].[BudgetHistory] where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode and [MDT]=(Select max([MDT]) from [dbo].[BudgetHistory] where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode)", parameters);
 
                 }
 
