@@ -77,7 +77,7 @@ namespace DAL.Workflow.Repositories
                     SaveAssignmentRequest(requestId, connectionString, payrollConnectionString);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -407,8 +407,8 @@ namespace DAL.Workflow.Repositories
                     { "Budget", item.Budget }
                 };
                 // A count of 0 means no budget exists yet for this key, so a new row is inserted.
-                var IsNew = DapperDataLayer.Query<int>(payrollConnectionString, "Select count(*) from [BudgetAll]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode", parameters).FirstOrDefault();
-                if (IsNew == 0)
+                var BudgetCount = DapperDataLayer.Query<int>(payrollConnectionString, "Select count(*) from [BudgetAll]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode", parameters).FirstOrDefault();
+                if (BudgetCount == 0)
                 {
                     StringBuilder sqlInsert = new StringBuilder();
                     sqlInsert = sqlInsert.AppendLine("INSERT INTO [dbo].[BudgetAll]  ([PYear] ,[Period] ,[SectionCode],[PositionCode],[Budget],[MDT])");
@@ -425,12 +425,12 @@ namespace DAL.Workflow.Repositories
                     sqlInsertHis = sqlInsertHis.AppendLine(" where BudgetAll.[PYear] =@PYear and BudgetAll.[Period]=@Period and BudgetAll.[SectionCode]=@SectionCode and BudgetAll.[PositionCode]=@PositionCode ");
                     ExecuteOnPayroll(payrollConnectionString, sqlInsertHis.ToString(), parameters);
 
-                    StringBuilder sqlInsert = new StringBuilder();
-                    sqlInsert = sqlInsert.AppendLine("UPDATE [dbo].[BudgetAll] SET ");
-                    sqlInsert = sqlInsert.AppendLine(" [Budget]=@Budget");
-                    sqlInsert = sqlInsert.AppendLine(" ,[MDT]= GETDATE()");
-                    sqlInsert = sqlInsert.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode ");
-                    ExecuteOnPayroll(payrollConnectionString, sqlInsert.ToString(), parameters);
+                    StringBuilder sqlUpdate = new StringBuilder();
+                    sqlUpdate = sqlUpdate.AppendLine("UPDATE [dbo].[BudgetAll] SET ");
+                    sqlUpdate = sqlUpdate.AppendLine(" [Budget]=@Budget");
+                    sqlUpdate = sqlUpdate.AppendLine(" ,[MDT]= GETDATE()");
+                    sqlUpdate = sqlUpdate.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode ");
+                    ExecuteOnPayroll(payrollConnectionString, sqlUpdate.ToString(), parameters);
 
                 }
 
@@ -459,13 +459,13 @@ namespace DAL.Workflow.Repositories
                 };
                 // The absence of history for a key means the original request created the row. In
                 // that case the whole row is deleted.
-                var IsNew = DapperDataLayer.Query<int>(payrollConnectionString, "Select count(*) from [BudgetHistory]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode", parameters).FirstOrDefault();
-                if (IsNew == 0)
+                var HistoryCount = DapperDataLayer.Query<int>(payrollConnectionString, "Select count(*) from [BudgetHistory]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode", parameters).FirstOrDefault();
+                if (HistoryCount == 0)
                 {
-                    StringBuilder sqlInsert = new StringBuilder();
-                    sqlInsert = sqlInsert.AppendLine(" delete [dbo].[BudgetAll]  ");
-                    sqlInsert = sqlInsert.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode");
-                    ExecuteOnPayroll(payrollConnectionString, sqlInsert.ToString(), parameters);
+                    StringBuilder sqlDelete = new StringBuilder();
+                    sqlDelete = sqlDelete.AppendLine(" delete [dbo].[BudgetAll]  ");
+                    sqlDelete = sqlDelete.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode");
+                    ExecuteOnPayroll(payrollConnectionString, sqlDelete.ToString(), parameters);
                 }
                 else
                 {
@@ -474,12 +474,12 @@ namespace DAL.Workflow.Repositories
                     var BudgetHistory = DapperDataLayer.Query<int>(payrollConnectionString, "Select Budget from [BudgetHistory]  where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode order by [MDT] desc", parameters).FirstOrDefault();
                     // Budget is added here because the delete branch takes no Budget parameter.
                     parameters.Add("Budget", BudgetHistory);
-                    StringBuilder sqlInsert = new StringBuilder();
-                    sqlInsert = sqlInsert.AppendLine("UPDATE [dbo].[BudgetAll] SET ");
-                    sqlInsert = sqlInsert.AppendLine(" [Budget]=@Budget");
-                    sqlInsert = sqlInsert.AppendLine(" ,[MDT]= GETDATE()");
-                    sqlInsert = sqlInsert.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode ");
-                    ExecuteOnPayroll(payrollConnectionString, sqlInsert.ToString(), parameters);
+                    StringBuilder sqlUpdate = new StringBuilder();
+                    sqlUpdate = sqlUpdate.AppendLine("UPDATE [dbo].[BudgetAll] SET ");
+                    sqlUpdate = sqlUpdate.AppendLine(" [Budget]=@Budget");
+                    sqlUpdate = sqlUpdate.AppendLine(" ,[MDT]= GETDATE()");
+                    sqlUpdate = sqlUpdate.AppendLine(" where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode ");
+                    ExecuteOnPayroll(payrollConnectionString, sqlUpdate.ToString(), parameters);
                     ExecuteOnPayroll(payrollConnectionString, " delete [dbo].[BudgetHistory] where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode and [MDT]=(Select max([MDT]) from [dbo].[BudgetHistory] where [PYear] =@PYear and [Period]=@Period and [SectionCode]=@SectionCode and [PositionCode]=@PositionCode)", parameters);
 
                 }
