@@ -43,7 +43,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
             PagingResult<OverTimeRequestGridDto> pagingResult =
                 await myConnectionDapper.GetPagedAsync<OverTimeRequestGridDto>(
                         "OverTimeRequest_GetFilteredList_Search",
-                        search.ToGetPagingParamsDapper("", out byte displayUserName)
+                        search.ToGetPagingParamsDapper("", out byte gridRequestUser)
                         );
             // The visibility pass filters rows after the page is fetched, so a page can hold fewer
             // items than requested; system calls skip it and see every row.
@@ -52,7 +52,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
 searchRequestStatusId: search.RequestStatus,
 DisplayRequestOwnerNameThirdLvlEmp: null,
 onlyForCreateMatach: this.RequestTypeCode,
-IgnoreWFStepSameUserCheck: displayUserName == (byte)GridRequestUser.WFUser,
+IgnoreWFStepSameUserCheck: gridRequestUser == (byte)GridRequestUser.WFUser,
 IgnoreIsForEmployeeCheckForMainReq: false);
 
             return pagingResult;
@@ -78,7 +78,7 @@ IgnoreIsForEmployeeCheckForMainReq: false);
             PagingResult<OverTimeRequestTimeSheetGridDto> pagingResult =
                 await myConnectionDapper.GetPagedAsync<OverTimeRequestTimeSheetGridDto>(
                         "OverTimeRequestTimeSheet_GetFilteredList_Get",
-                        search.ToGetPagingParamsDapper("", out byte displayUserName)
+                        search.ToGetPagingParamsDapper("", out byte gridRequestUser)
                         );
 
             // Only a WF grid user is limited to completed requests here; any other grid user
@@ -90,7 +90,7 @@ IgnoreIsForEmployeeCheckForMainReq: false);
                                 (byte?)RequestStatus.Completed : null,
                                 DisplayRequestOwnerNameThirdLvlEmp: null,
                                 onlyForCreateMatach: this.RequestTypeCode,
-                                IgnoreWFStepSameUserCheck: displayUserName == (byte)GridRequestUser.WFUser,
+                                IgnoreWFStepSameUserCheck: gridRequestUser == (byte)GridRequestUser.WFUser,
                                 IgnoreIsForEmployeeCheckForMainReq: false);
             return pagingResult;
         }

@@ -19,11 +19,11 @@ namespace Models.Workflow
 
         /// <summary>
         /// The grid procedures' parameters, each named after its value with the prefix before it;
-        /// displayUserName is the grid user.
+        /// gridRequestUser is the grid user.
         /// </summary>
-        public DynamicParameters ToGetPagingParamsDapper(string prefix, out byte displayUserName)
+        public DynamicParameters ToGetPagingParamsDapper(string prefix, out byte gridRequestUser)
         {
-            displayUserName = GridUser;
+            gridRequestUser = GridUser;
             var parameters = new DynamicParameters();
             parameters.Add(prefix + nameof(RequestTypeCode), RequestTypeCode);
             parameters.Add(prefix + nameof(EmployeeCode), EmployeeCode);
