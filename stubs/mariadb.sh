@@ -18,5 +18,5 @@ CREATE USER 'hr'@'127.0.0.1' IDENTIFIED BY 'hr';
 GRANT ALL ON workflow.* TO 'hr'@'127.0.0.1';
 GRANT ALL ON payroll.* TO 'hr'@'127.0.0.1';
 SQL
-mariadb workflow < 002_DALWorkflowRepositories/sql/workflow.sql
+mariadb workflow < DAL.Workflow/sql/workflow.sql
 mariadb payroll < stubs/payroll.sql
